@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using EasyStorage;
-using AvatarCustomAnimation;
+using CustomAvatarAnimation;
 
 namespace RENRERA
 {
@@ -17,8 +17,6 @@ namespace RENRERA
         #region Declarations
 
         // Game information
-        public enum GameState { ModeSelect, Lobby, PlayersScreen, GameActive, LevelFinished, LoadLevel, MainMenu };
-        public enum GameMode { Solo, LocalMulti, SystemLink, Live };
         #endregion
 
         #region Update Methods

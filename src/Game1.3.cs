@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
-using AvatarCustomAnimation;
+using CustomAvatarAnimation;
 #endregion
 
 namespace RENRERA
@@ -323,8 +323,7 @@ namespace RENRERA
                                     for (int b = 0; b < bovines.bovinePositions.Count; b++)
                                     {
                                         if (gamerData.bovinePositionsData.Count > b &&
-                                            bovines.bovinePositions.Count > b &&
-                                            bovines.bovineStates[b] != Bovine.BovineState.Dead)
+                                            bovines.bovinePositions.Count > b)
                                         {
                                             if (Vector3.Distance(bovines.bovinePositions[b], gamerData.bovinePositionsData[b]) < 100)
                                             {

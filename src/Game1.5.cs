@@ -17,14 +17,6 @@ namespace RENRERA
     public partial class Game1 : Microsoft.Xna.Framework.Game
     {
 
-        public enum GameMode
-        {
-            SinglePlayer,
-            LocalMulti,
-            SystemLink,
-            Live
-
-        };
 
 
 
@@ -33,11 +25,9 @@ namespace RENRERA
         public void DrawMainMenu(GameTime gameTime)
         {
             GraphicsDevice.Clear(Color.Black);
-            GraphicsDevice.RenderState.DepthBufferEnable = true;
-            GraphicsDevice.RenderState.AlphaBlendEnable = false;
-            GraphicsDevice.RenderState.AlphaTestEnable = false;
-            GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+            GraphicsDevice.BlendState = BlendState.Opaque;
+            GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
             menuBackgroundCtrl.Draw();
 
             lensFlare.Enabled = false;
@@ -96,11 +86,9 @@ namespace RENRERA
         public void DrawModeSelect(GameTime gameTime)
         {
             GraphicsDevice.Clear(Color.Black);
-            GraphicsDevice.RenderState.DepthBufferEnable = true;
-            GraphicsDevice.RenderState.AlphaBlendEnable = false;
-            GraphicsDevice.RenderState.AlphaTestEnable = false;
-            GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+            GraphicsDevice.BlendState = BlendState.Opaque;
+            GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
             menuBackgroundCtrl.Draw();
             lensFlare.Enabled = false;
             spriteBatch.Begin();
@@ -178,11 +166,9 @@ namespace RENRERA
         {
 
             GraphicsDevice.Clear(Color.Black);
-            GraphicsDevice.RenderState.DepthBufferEnable = true;
-            GraphicsDevice.RenderState.AlphaBlendEnable = false;
-            GraphicsDevice.RenderState.AlphaTestEnable = false;
-            GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+            GraphicsDevice.BlendState = BlendState.Opaque;
+            GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
             menuBackgroundCtrl.Draw();
             lensFlare.Enabled = false;
             spriteBatch.Begin();
@@ -285,16 +271,14 @@ namespace RENRERA
         public void DrawPlayersScreen(GameTime gameTime)
         {
             GraphicsDevice.Clear(Color.Black);
-            GraphicsDevice.RenderState.DepthBufferEnable = true;
-            GraphicsDevice.RenderState.AlphaBlendEnable = false;
-            GraphicsDevice.RenderState.AlphaTestEnable = false;
-            GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+            GraphicsDevice.BlendState = BlendState.Opaque;
+            GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
             menuBackgroundCtrl.Draw();
             lensFlare.Enabled = false;
             spriteBatch.Begin();
 
-            if (gameMode == GameMode.SinglePlayer || gameMode == GameMode.LocalMulti)
+            if (gameMode == GameMode.Solo || gameMode == GameMode.LocalMulti)
             {
                 // 1st player
                 Vector2 statusPos1 = new Vector2(graphics.GraphicsDevice.Viewport.Width * 0.1f, graphics.GraphicsDevice.Viewport.Height * 0.1f);

@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
-using AvatarCustomAnimation;
+using CustomAvatarAnimation;
 #endregion
 
 
@@ -26,11 +26,9 @@ namespace RENRERA
             GraphicsDevice.Clear(Color.Pink);
             
             // SET 3D RENDER STATES
-            GraphicsDevice.RenderState.DepthBufferEnable = true;
-            GraphicsDevice.RenderState.AlphaBlendEnable = false;
-            GraphicsDevice.RenderState.AlphaTestEnable = false;
-            GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+            GraphicsDevice.BlendState = BlendState.Opaque;
+            GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
 
             // DRAW TERRAIN
             DrawTerrain(terrain, Matrix.Identity);
@@ -199,11 +197,9 @@ namespace RENRERA
             GraphicsDevice.Clear(Color.Black);
 
             // SET 3D RENDER STATES
-            GraphicsDevice.RenderState.DepthBufferEnable = true;
-            GraphicsDevice.RenderState.AlphaBlendEnable = false;
-            GraphicsDevice.RenderState.AlphaTestEnable = false;
-            GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+            GraphicsDevice.BlendState = BlendState.Opaque;
+            GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
 
             // DRAW BACKGROUND
             menuBackgroundCtrl.Draw();
@@ -309,11 +305,9 @@ namespace RENRERA
             GraphicsDevice.Clear(Color.Black);
 
             // SET 3D RENDER STATES
-            GraphicsDevice.RenderState.DepthBufferEnable = true;
-            GraphicsDevice.RenderState.AlphaBlendEnable = false;
-            GraphicsDevice.RenderState.AlphaTestEnable = false;
-            GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+            GraphicsDevice.BlendState = BlendState.Opaque;
+            GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
 
             // DRAW BACKGROUND
             menuBackgroundCtrl.Draw();

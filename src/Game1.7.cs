@@ -10,7 +10,7 @@
  * screen in Live mode.
  */
 using EasyStorage;
-using AvatarCustomAnimation;
+using CustomAvatarAnimation;
 using System;
 using System.IO;
 using Microsoft.Xna.Framework;
@@ -66,11 +66,9 @@ namespace RENRERA
             // before the 3D background is drawn. SpriteBatch.Begin changes these render states, so
             // they are set again on every frame.
             graphics.GraphicsDevice.Clear(Color.Black);
-            graphics.GraphicsDevice.RenderState.DepthBufferEnable = true;
-            graphics.GraphicsDevice.RenderState.AlphaBlendEnable = false;
-            graphics.GraphicsDevice.RenderState.AlphaTestEnable = false;
-            graphics.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            graphics.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            graphics.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+            graphics.GraphicsDevice.BlendState = BlendState.Opaque;
+            graphics.GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
 
             menuBackgroundCtrl.Draw();
             // The lens flare stays disabled while this screen is shown.
@@ -198,11 +196,9 @@ namespace RENRERA
             // Render state is reset as on the purchase screen, because the 3D menu background
             // follows sprite batches that left blending on and depth off.
             graphics.GraphicsDevice.Clear(Color.Black);
-            graphics.GraphicsDevice.RenderState.DepthBufferEnable = true;
-            graphics.GraphicsDevice.RenderState.AlphaBlendEnable = false;
-            graphics.GraphicsDevice.RenderState.AlphaTestEnable = false;
-            graphics.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            graphics.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            graphics.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+            graphics.GraphicsDevice.BlendState = BlendState.Opaque;
+            graphics.GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
 
             menuBackgroundCtrl.Draw();
             lensFlare.Enabled = false;
@@ -312,7 +308,7 @@ namespace RENRERA
             // A black texture is drawn at the origin at scale 1 with alpha fadeIn, covering the
             // screen up to the texture's size. As fadeIn falls, the scene underneath shows
             // through.
-            spriteBatch.Draw(black, new Vector2(), null, new Color(255, 255, 255, fadeIn), 0.0f, Vector2.Zero, 1, SpriteEffects.None, 1f);
+            spriteBatch.Draw(black, new Vector2(), null, new Color(255, 255, 255, (int)fadeIn), 0.0f, Vector2.Zero, 1, SpriteEffects.None, 1f);
         }
         #endregion
 

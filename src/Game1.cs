@@ -144,6 +144,7 @@ namespace RENRERA
             graphics.PreferredBackBufferWidth = 1280;
             graphics.PreferredBackBufferHeight = 720;
             graphics.PreferMultiSampling = true;
+            graphics.ApplyChanges();
 
             Viewport viewport = graphics.GraphicsDevice.Viewport;
             float aspectRatio = (float)viewport.Width / (float)graphics.GraphicsDevice.Viewport.Height;
@@ -234,7 +235,7 @@ namespace RENRERA
             statusBox.padInUse = Content.Load<Texture2D>("pad");
             statusBox.noPad = Content.Load<Texture2D>("noPad");
             statusBox.heart = Content.Load<Texture2D>("heart");
-            statusBox.buttonX = Content.Load<Texture2D>("ButtonX");
+            statusBox.buttonX = Content.Load<Texture2D>("buttonX");
             statusBox.buttonShadow = Content.Load<Texture2D>("buttonShadow");
 
             messageBox = new MsgBox();
@@ -295,6 +296,7 @@ namespace RENRERA
         /// <param name="gameTime">Provides a snapshot of timing values.</param>
         protected override void Update(GameTime gameTime)
         {
+            keyboardState = Keyboard.GetState();
             MessageBoxLib.MessageBox.ShowNextMessage();
 
             if (Guide.IsTrialMode)
@@ -418,7 +420,7 @@ namespace RENRERA
                     }
                 }
 
-                fps = 1f / (float)gameTime.ElapsedRealTime.TotalSeconds;
+                fps = 1f / (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                 lensFlare.View = viewMatrix;
                 lensFlare.Projection = projectionMatrix;

@@ -144,6 +144,7 @@ namespace RENRERA {
         //--------------------------------------------------------------------
         public void Update()
         {
+            keyboardState = Keyboard.GetState();
             if(controllerNo == 0)
             {
                 if(GamePad.GetState(PlayerIndex.One).Buttons.Start == ButtonState.Pressed)

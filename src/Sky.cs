@@ -26,7 +26,7 @@ namespace RENRERA
                 }
 
                 // draw current model mesh 
-                meshes.Draw(SaveStateMode.SaveState);
+                meshes.Draw();
             }
         }
     }

@@ -8,7 +8,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Media;
-using AnimatedModel;
 using MessageBoxLib;
 
 
@@ -420,7 +419,7 @@ namespace RENRERA
         //messagebox: feature only in the full game
         protected void UpdateFullGameOnly()
         {
-            MessageBox.AddMessage("Full Game Required", "This feature is only available in the full game. An invitation to unlock the full game will be shown on the next screen.", MessageBoxIcon.None);
+            MessageBoxLib.MessageBox.AddMessage("Full Game Required", "This feature is only available in the full game. An invitation to unlock the full game will be shown on the next screen.", MessageBoxIcon.None);
 
             showBuyGame = true;
 
@@ -434,7 +433,7 @@ namespace RENRERA
                 networking.networkSession = null;
             }
 
-            MessageBox.AddMessage("Unable To Play Online", "The current account cannot be used to play online games. Please try signing in with another profile.", MessageBoxIcon.None);
+            MessageBoxLib.MessageBox.AddMessage("Unable To Play Online", "The current account cannot be used to play online games. Please try signing in with another profile.", MessageBoxIcon.None);
 
             menuSelection = 1;
             gameState = GameState.MainMenu;
@@ -450,7 +449,7 @@ namespace RENRERA
                 networking.networkSession = null;
             }
 
-            MessageBox.AddMessage("Unable To Use System Link", "The current account cannot be used for a system link game. Please try signing in with another profile.", MessageBoxIcon.None);
+            MessageBoxLib.MessageBox.AddMessage("Unable To Use System Link", "The current account cannot be used for a system link game. Please try signing in with another profile.", MessageBoxIcon.None);
 
             menuSelection = 1;
             gameState = GameState.MainMenu;
@@ -491,7 +490,7 @@ namespace RENRERA
                 if (gameState == GameState.MainMenu)
                     DrawMainMenu(gameTime);
 
-                if (gameState == GameState.Start)
+                if (gameState == GameState.StartScreen)
                     DrawStartScreen(gameTime);
 
                 if (networkGameLeaveScreen == true)
@@ -509,11 +508,9 @@ namespace RENRERA
         {
             this.GraphicsDevice.Clear(Color.Black);
 
-            this.GraphicsDevice.RenderState.DepthBufferEnable = true;
-            this.GraphicsDevice.RenderState.AlphaBlendEnable = false;
-            this.GraphicsDevice.RenderState.AlphaTestEnable = false;
-            this.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            this.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            this.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+            this.GraphicsDevice.BlendState = BlendState.Opaque;
+            this.GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
 
             if (totalTime > 2f)
             {
