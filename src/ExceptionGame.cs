@@ -31,6 +31,10 @@ namespace RENRERA
 
         string exceptionStr;
         public ExceptionGame(Exception exception) {
+            // MonoGame leaves the failed game's GL context to be deleted in the next game's loop,
+            // after SDL has closed the display that it came from, and Mesa crashes deleting it then.
+            ((System.Collections.IList)typeof(GraphicsDevice).GetField("_disposeContexts",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
             Content.RootDirectory = "Content";
             exceptionStr = "The game had an unexpected error and had to shut down. We're sorry for the inconvenience.\n" +
                        "Please use the guide button and exit to the dashboard.\n\nError Details:\n";

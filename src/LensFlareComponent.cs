@@ -51,12 +51,13 @@ namespace RENRERA
             if (!Enabled || !fadeInEnabled)
                 return;
 
-            // The sun is as far as the sky, so only the camera's turn counts, not where it stands.
+            // The sun is as far as the sky, so only the camera's turn counts, not where it stands: it
+            // is placed well inside the far plane along its direction from a camera at the origin.
             Matrix infiniteView = View;
             infiniteView.Translation = Vector3.Zero;
 
             Viewport viewport = GraphicsDevice.Viewport;
-            Vector3 projected = viewport.Project(SunDirection, Projection, infiniteView, Matrix.Identity);
+            Vector3 projected = viewport.Project(SunDirection * 1000, Projection, infiniteView, Matrix.Identity);
             Vector2 lightPosition = new Vector2(projected.X, projected.Y);
             if (projected.Z < 0 || projected.Z > 1 || !viewport.Bounds.Contains(lightPosition))
                 return;

@@ -161,6 +161,14 @@ namespace Microsoft.Xna.Framework.GamerServices
         }
 
         /// <summary>
+        /// What a player signing out of pad One's profile does.
+        /// </summary>
+        internal void SignOut()
+        {
+            gamers[0] = null;
+        }
+
+        /// <summary>
         /// Signs the machine user in on pad One; the other pads have no profile.
         /// </summary>
         internal void SignIn()

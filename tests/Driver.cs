@@ -6,7 +6,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
 using Xunit;
@@ -24,6 +26,7 @@ namespace RENRERA.Tests
 
         // Every game made stays open, and referenced, until the tests end (see Dispose).
         static readonly List<Microsoft.Xna.Framework.Game> games = new List<Microsoft.Xna.Framework.Game>();
+        static Game1 sharedGame;
 
         public readonly Game1 Game;
         readonly HashSet<Keys> held = new HashSet<Keys>();
@@ -52,6 +55,46 @@ namespace RENRERA.Tests
         {
             string folder = Path.Combine(Path.GetTempPath(), "renrera-tests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
+        }
+
+        /// <summary>
+        /// A game kept for its graphics device, for the tests that need textures or its content.
+        /// </summary>
+        public static Game1 SharedGame
+        {
+            get
+            {
+                if (sharedGame == null)
+                {
+                    sharedGame = KeepOpen(new Game1());
+                    NetworkSession.InviteAccepted -= sharedGame.InviteAcceptedEventHandler;
+                    sharedGame.RunOneFrame();
+                }
+                return sharedGame;
+            }
+        }
+
+        /// <summary>
+        /// A level map: black, but for the pixels given.
+        /// </summary>
+        public static Texture2D Map(int width, int height, params (int X, int Y, Color Color)[] pixels)
+        {
+            Color[] data = new Color[width * height];
+            for (int i = 0; i < data.Length; i++)
+                data[i] = Color.Black;
+            foreach (var pixel in pixels)
+                data[pixel.X + pixel.Y * width] = pixel.Color;
+            Texture2D map = new Texture2D(SharedGame.GraphicsDevice, width, height);
+            map.SetData(data);
+            return map;
+        }
+
+        /// <summary>
+        /// Flat ground at the height the game places everything, 4000 units across.
+        /// </summary>
+        public static HeightMapInfo FlatGround()
+        {
+            return new HeightMapInfo(new float[,] { { -250, -250 }, { -250, -250 } }, 4000);
         }
 
         public Game1.GameState State { get { return Get<Game1.GameState>("gameState"); } }

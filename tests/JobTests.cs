@@ -13,6 +13,25 @@ namespace RENRERA.Tests
 {
     public class JobTests
     {
+        /// <summary>
+        /// What the Guide stand-in writes while the game runs.
+        /// </summary>
+        static string GuideOutput(Action play)
+        {
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                play();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
         [Fact]
         public void StartOnAPadPicksThatPadAndOpensTheMainMenu()
         {
@@ -54,10 +73,7 @@ namespace RENRERA.Tests
         [Fact]
         public void ALockedModeInTrialAsksForTheFullGameAndOffersTheMarketplace()
         {
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            try
+            string output = GuideOutput(() =>
             {
                 using (Driver game = new Driver())
                 {
@@ -69,13 +85,9 @@ namespace RENRERA.Tests
 
                     Assert.Equal(Game1.GameState.ModeSelect, game.State);
                 }
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            Assert.Contains("Full Game Required: This feature is only available in the full game.", output.ToString());
-            Assert.Contains("Marketplace: no purchase can be made here", output.ToString());
+            });
+            Assert.Contains("Full Game Required: This feature is only available in the full game.", output);
+            Assert.Contains("Marketplace: no purchase can be made here", output);
         }
 
         [Fact]
@@ -170,10 +182,7 @@ namespace RENRERA.Tests
         [Fact]
         public void ACompletedTrialLevelOffersTheFullGameAndTheTrialStays()
         {
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            try
+            string output = GuideOutput(() =>
             {
                 using (Driver game = new Driver())
                 {
@@ -196,12 +205,8 @@ namespace RENRERA.Tests
                     Assert.Equal(Game1.GameState.GameActive, game.State);
                     Assert.Equal(2, level.levelNumber);
                 }
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            Assert.Contains("Marketplace: no purchase can be made here", output.ToString());
+            });
+            Assert.Contains("Marketplace: no purchase can be made here", output);
         }
 
         [Fact]
