@@ -107,7 +107,7 @@ namespace Microsoft.Xna.Framework.Net
 
     public sealed class NetworkSession : IDisposable
     {
-        internal const int FirstPort = 31400;
+        const int FirstPort = 31400;
         const int PortCount = 16;
         const byte Everyone = 255;
 
