@@ -275,8 +275,7 @@ namespace Microsoft.Xna.Framework.Net
             }
             outbox.Clear();
 
-            while (announcing.Count > 0)
-                Add(announcing.Dequeue());
+            AddAnnounced();
 
             Message message;
             while (!ended && !disposed && received.TryDequeue(out message))
@@ -394,8 +393,7 @@ namespace Microsoft.Xna.Framework.Net
                 for (int count = reader.ReadByte(); count > 0; count--)
                     Announce(new NetworkGamer(this, reader.ReadByte(), reader.ReadString()));
                 Announce(new LocalNetworkGamer(this, id, gamertag));
-                while (announcing.Count > 0)
-                    Add(announcing.Dequeue());
+                AddAnnounced();
             }
             else if (message.Kind == MessageKind.Joined)
             {
@@ -453,6 +451,12 @@ namespace Microsoft.Xna.Framework.Net
         {
             announcing.Enqueue(gamer);
             Interlocked.Increment(ref gamerCount);
+        }
+
+        void AddAnnounced()
+        {
+            while (announcing.Count > 0)
+                Add(announcing.Dequeue());
         }
 
         void Add(NetworkGamer gamer)
