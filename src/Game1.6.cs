@@ -395,21 +395,18 @@ namespace RENRERA
                 }
  
                 spriteBatch.DrawString(fontSmall, playerPlaceText, playerPlaceLocation, Color.DarkRed);
-                playerPlaceLocation = new Vector2(playerPlaceLocation.X + 1, playerPlaceLocation.Y + 1);
-                spriteBatch.DrawString(fontSmall, playerPlaceText, playerPlaceLocation, Color.Orange);
+                spriteBatch.DrawString(fontSmall, playerPlaceText, playerPlaceLocation + Vector2.One, Color.Orange);
                 
                 if (playerNameText != null)
                 {
                     spriteBatch.DrawString(fontSmall, playerNameText, playerNameLocation, Color.DarkRed);
-                    playerNameLocation = new Vector2(playerNameLocation.X + 1, playerNameLocation.Y + 1);
-                    spriteBatch.DrawString(fontSmall, playerNameText, playerNameLocation, Color.Orange);
+                    spriteBatch.DrawString(fontSmall, playerNameText, playerNameLocation + Vector2.One, Color.Orange);
                 }
 
                 if (playerScoreText != "0")
                 {
                     spriteBatch.DrawString(fontSmall, playerScoreText, playerScoreLocation, Color.DarkRed);
-                    playerScoreLocation = new Vector2(playerScoreLocation.X + 1, playerScoreLocation.Y + 1);
-                    spriteBatch.DrawString(fontSmall, playerScoreText, playerScoreLocation, Color.Orange);
+                    spriteBatch.DrawString(fontSmall, playerScoreText, playerScoreLocation + Vector2.One, Color.Orange);
                 }
 
                 playerPlaceLocation = new Vector2(playerPlaceLocation.X,

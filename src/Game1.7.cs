@@ -466,8 +466,8 @@ namespace RENRERA
         /// </summary>
         public void SaveGame()
         {
-            // Exceptions are caught and dropped, so a failed save gives the caller no sign of
-            // failure.
+            // A save that fails, or finds no storage device, is reported to the player, since the
+            // scores it held are lost.
             try
             {
                 if (saveDevice != null)
@@ -491,11 +491,13 @@ namespace RENRERA
                     savedData.linkPlayersScores = linkHighScores.playersScores;
 
                     // Writes to the same container and file name that LoadGame reads.
-                    saveDevice.Save(containerName, filename, SaveOptions);
+                    if (saveDevice.Save(containerName, filename, SaveOptions))
+                        return;
 
                 }
             }
             catch { }
+            MessageBoxLib.MessageBox.AddMessage("Unable To Save High Scores", "The high scores could not be saved. Please check that the storage device is connected and has free space.", MessageBoxIcon.None);
         }
 
         /// <summary>

@@ -422,10 +422,10 @@ namespace RENRERA
 
                 fps = 1f / (float)gameTime.ElapsedGameTime.TotalSeconds;
 
+                viewMatrix = Matrix.CreateLookAt(camera.Position, camera.Target, Vector3.Up);
+
                 lensFlare.View = viewMatrix;
                 lensFlare.Projection = projectionMatrix;
-
-                viewMatrix = Matrix.CreateLookAt(camera.Position, camera.Target, Vector3.Up);
 
                 level.lastlevelCompleted = level.levelCompleted;
 

@@ -279,6 +279,8 @@ namespace RENRERA {
                 {
                     //The gamer has changed.
                     name1 = gamer1.Gamertag;
+                    if(gamerProfile1 != null)
+                        gamerProfile1.Dispose();
                     gamerProfile1 = gamer1.GetProfile();
                     gamerPicture1 = gamerProfile1.GamerPicture;
                     gamerRegion1 = gamerProfile1.Region.ThreeLetterWindowsRegionName.ToString();
@@ -355,6 +357,8 @@ namespace RENRERA {
                 {
                     //The gamer has changed.
                     name2 = gamer2.Gamertag;
+                    if(gamerProfile2 != null)
+                        gamerProfile2.Dispose();
                     gamerProfile2 = gamer2.GetProfile();
                     gamerPicture2 = gamerProfile2.GamerPicture;
                     gamerRegion2 = gamerProfile2.Region.ThreeLetterWindowsRegionName.ToString();
@@ -431,6 +435,8 @@ namespace RENRERA {
                 {
                     //The gamer has changed.
                     name3 = gamer3.Gamertag;
+                    if(gamerProfile3 != null)
+                        gamerProfile3.Dispose();
                     gamerProfile3 = gamer3.GetProfile();
                     gamerPicture3 = gamerProfile3.GamerPicture;
                     gamerRegion3 = gamerProfile3.Region.ThreeLetterWindowsRegionName.ToString();
@@ -507,6 +513,8 @@ namespace RENRERA {
                 {
                     //The gamer has changed.
                     name4 = gamer4.Gamertag;
+                    if(gamerProfile4 != null)
+                        gamerProfile4.Dispose();
                     gamerProfile4 = gamer4.GetProfile();
                     gamerPicture4 = gamerProfile4.GamerPicture;
                     gamerRegion4 = gamerProfile4.Region.ThreeLetterWindowsRegionName.ToString();

@@ -126,10 +126,15 @@ namespace Microsoft.Xna.Framework.GamerServices
     }
 
     /// <summary>
-    /// No gamer pictures are to be had; the region is this machine's.
+    /// No gamer pictures are to be had, so disposing a profile releases nothing; the region is
+    /// this machine's.
     /// </summary>
-    public class GamerProfile
+    public class GamerProfile : IDisposable
     {
+        public void Dispose()
+        {
+        }
+
         public Texture2D GamerPicture
         {
             get { return null; }

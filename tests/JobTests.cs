@@ -32,12 +32,26 @@ namespace RENRERA.Tests
             return output.ToString();
         }
 
+        /// <summary>
+        /// The left edge of the orange text in a 60 by 30 pixel box of a 1280 pixel wide screen.
+        /// </summary>
+        static int LeftmostOrange(Color[] screen, int left, int top)
+        {
+            for (int x = left; x < left + 60; x++)
+                for (int y = top; y < top + 30; y++)
+                    if (screen[x + y * 1280] == Color.Orange)
+                        return x;
+            return -1;
+        }
+
         [Fact]
         public void StartOnAPadPicksThatPadAndOpensTheMainMenu()
         {
             using (Driver game = new Driver())
             {
                 Assert.Equal(Game1.GameState.StartScreen, game.State);
+                Matrix projection = game.Get<Matrix>("projectionMatrix");
+                Assert.Equal(1280f / 720f, projection.M22 / projection.M11, 3);
 
                 game.Wait(2);
                 game.Press(Driver.PadTwoStart);
@@ -105,6 +119,7 @@ namespace RENRERA.Tests
                 Vector3 start = game.Avatar.Position;
                 game.Press(Driver.StickRight, 10);
                 Assert.InRange(game.Avatar.Position.X - start.X, 18, 22);
+                Assert.Equal(game.Get<Matrix>("viewMatrix"), game.Get<LensFlareComponent>("lensFlare").View);
 
                 game.Avatar.Position = level.bottlePositions[0];
                 game.Frames(1);
@@ -174,9 +189,38 @@ namespace RENRERA.Tests
                 game.Press(Driver.Down);
                 game.Press(Driver.A);
                 Assert.Equal(Game1.GameState.Highscores, game.State);
+                // Each row's place stands under the first's: no row is shifted by the shadows above.
+                Color[] screen = new Color[1280 * 720];
+                game.Set("fadeIn", (byte)0);
+                game.Game.DrawHighScores(new GameTime());
+                game.Game.GraphicsDevice.GetBackBufferData(screen);
+                int firstRow = LeftmostOrange(screen, 160, 237);
+                Assert.True(firstRow > 0);
+                Assert.Equal(firstRow, LeftmostOrange(screen, 160, 237 + 9 * 35));
                 game.Press(Driver.Right);
                 Assert.Equal(2, game.Get<float>("menuSelection"));
             }
+        }
+
+        [Fact]
+        public void AGameOverWhoseScoreCannotBeSavedTellsThePlayer()
+        {
+            string output = GuideOutput(() =>
+            {
+                using (Driver game = new Driver())
+                {
+                    game.PlaySolo();
+                    Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.GetTempFileName());
+                    game.Player.score1 = 300;
+                    game.Player.lives1 = 0;
+                    game.Frames(1);
+                    game.Wait(3.5f);
+                    game.Frames(2);
+                    Driver.UseFreshStorage();
+                    Assert.Equal(Game1.GameState.MainMenu, game.State);
+                }
+            });
+            Assert.Contains("Unable To Save High Scores: The high scores could not be saved.", output);
         }
 
         [Fact]
