@@ -353,10 +353,9 @@ namespace RENRERA
                     bovineWanderDirections[i] = Vector2.Zero;
                 }
 
-                // Box spans 20 by 50 by 20 from the cow's base; Hysteresis is simply the value 10
-                // here.
+                // Box spans 20 by 50 by 20 from the cow's base.
                 bovineBoundingBox.Min = -new Vector3(10, 0, 10) + bovinePositions[i];
-                bovineBoundingBox.Max = new Vector3(Hysteresis, 50, Hysteresis) + bovinePositions[i];
+                bovineBoundingBox.Max = new Vector3(10, 50, 10) + bovinePositions[i];
 
                 // Each hedge box is 30 along X, 10 along Z and 10 high. On contact the cow returns
                 // to where it ended the previous Update, cancelling this call's move and the edge
@@ -365,7 +364,7 @@ namespace RENRERA
                 {
                     BoundingBox hedgeBox;
                     hedgeBox.Min = -new Vector3(15, 0, 5) + hedgePositions[j];
-                    hedgeBox.Max = new Vector3(15, Hysteresis, 5) + hedgePositions[j];
+                    hedgeBox.Max = new Vector3(15, 10, 5) + hedgePositions[j];
                     if (bovineBoundingBox.Intersects(hedgeBox))
                     {
                         bovinePositions[i] = bovineLastPositions[i];

@@ -72,8 +72,8 @@ namespace RENRERA
 
             float camPos = (min + max) / 2; //   will be halfway between the outermost players[ only accounts in x]
 
-            float camPosYB = (avatarPosition1.Y * pl1 + avatarPosition2.Y * pl2 + avatarPosition3.Y * pl3 + avatarPosition4.Y * pl4) / (pl1 + pl2 + pl3 + pl4);
-            float camPosZB = (avatarPosition1.Z * pl1 + avatarPosition2.Z * pl2 + avatarPosition3.Z * pl3 + avatarPosition4.Z * pl4) / (pl1 + pl2 + pl3 + pl4);
+            float camTargetY = (avatarPosition1.Y * pl1 + avatarPosition2.Y * pl2 + avatarPosition3.Y * pl3 + avatarPosition4.Y * pl4) / (pl1 + pl2 + pl3 + pl4);
+            float camTargetZ = (avatarPosition1.Z * pl1 + avatarPosition2.Z * pl2 + avatarPosition3.Z * pl3 + avatarPosition4.Z * pl4) / (pl1 + pl2 + pl3 + pl4);
 
             float dist12 = 0;
             float dist13 = 0;
@@ -179,8 +179,8 @@ namespace RENRERA
                                            MathHelper.Lerp(Position.Z, (camPosZ), 0.015f));
 
                     Target = new Vector3(MathHelper.Lerp(Target.X, ((camPos)), 0.015f),
-                                         MathHelper.Lerp(Target.Y, (camPosYB), 0.015f),
-                                         MathHelper.Lerp(Target.Z, (camPosZB), 0.015f));
+                                         MathHelper.Lerp(Target.Y, (camTargetY), 0.015f),
+                                         MathHelper.Lerp(Target.Z, (camTargetZ), 0.015f));
                 }
 
                 else

@@ -293,31 +293,31 @@ namespace RENRERA
         {
 
             //  declaration variables
-            int count = levelMap.Width;
-            int mapSize = levelMap.Height;
+            int mapWidth = levelMap.Width;
+            int mapHeight = levelMap.Height;
 
-            Color[] levelPixelColors = new Color[count * mapSize];
+            Color[] levelPixelColors = new Color[mapWidth * mapHeight];
             levelMap.GetData<Color>(levelPixelColors);
 
 
-            int mapbuildingSize = 20;
+            int distanceBetweenVertices = 20;
 
-            //1.Add Bottles for levels
+            // Add Bottles for levels
             // Work out the position for the bottle to be stored in
             bottlePositions = new List<Vector3>();
 
-            for (int x = 0; x < count; x++)
-                for (int y = 0; y < mapSize; y++)
+            for (int x = 0; x < mapWidth; x++)
+                for (int y = 0; y < mapHeight; y++)
                 {
-                    if (levelPixelColors[x + (y * count)].G > 10 && levelPixelColors[x + (y * count)].R == 0)
+                    if (levelPixelColors[x + (y * mapWidth)].G > 10 && levelPixelColors[x + (y * mapWidth)].R == 0)
                     {
-                        bottlePositions.Add(new Vector3(mapbuildingSize * x, -250, (mapSize * -mapbuildingSize) - 150 + (mapbuildingSize * y)));
+                        bottlePositions.Add(new Vector3(distanceBetweenVertices * x, -250, (mapHeight * -distanceBetweenVertices) - 150 + (distanceBetweenVertices * y)));
 
                     }
 
-                    if (levelPixelColors[x + (y * count)].B > 10 && levelPixelColors[x + (y * count)].R == 0)
+                    if (levelPixelColors[x + (y * mapWidth)].B > 10 && levelPixelColors[x + (y * mapWidth)].R == 0)
                     {
-                            gatePosition = new Vector3(mapbuildingSize * 59, -250, mapSize * -mapbuildingSize + (mapbuildingSize * y) - 177 + 20);
+                            gatePosition = new Vector3(distanceBetweenVertices * 59, -250, mapHeight * -distanceBetweenVertices + (distanceBetweenVertices * y) - 177 + 20);
                     }
                 }
 

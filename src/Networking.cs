@@ -85,7 +85,7 @@ namespace RENRERA
                         Guide.ShowSignIn(maxLocalGamers, false);
                     }
                 }
-                else // Else read user input for optons....
+                else // Else read user input for options....
                 {
 
                     // Check if create session request...
@@ -376,7 +376,7 @@ namespace RENRERA
 
         } // End of UpdateGame.
 
-        public void WriteGamerData( short PacketType, LocalNetworkGamer gamer, 
+        public void WriteGamerData( short packetType, LocalNetworkGamer gamer, 
             string playerName, AvatarDescription avatarDescription)
         {
 
@@ -388,7 +388,7 @@ namespace RENRERA
                 // Once the remote local has confirmed receipt stop sending the data
                 if (!remoteGamerData.gamerDetailsRemoteReceived)
                 {
-                    packetWriter.Write(PacketType);
+                    packetWriter.Write(packetType);
                     packetWriter.Write(remoteGamerData.gamerDetailsReceived);
                     packetWriter.Write(remoteGamerData.gamerDetailsRemoteReceived);
 
@@ -404,7 +404,7 @@ namespace RENRERA
             }           
         }
 
-        public void WritePlayerData( short PacketType, LocalNetworkGamer gamer, Vector3 avatarPosition,
+        public void WritePlayerData( short packetType, LocalNetworkGamer gamer, Vector3 avatarPosition,
             float avatarDirection, float avatarMovementChange, short lives, short score)
         {
 
@@ -416,7 +416,7 @@ namespace RENRERA
             data.livesData = lives;
             data.scoreData = score;
 
-            packetWriter.Write(PacketType);
+            packetWriter.Write(packetType);
             packetWriter.Write(new Vector2(data.avatarPositionData.X, data.avatarPositionData.Z));
             packetWriter.Write(data.avatarDirectionData);
             packetWriter.Write(data.avatarMovementChangeData);
@@ -426,12 +426,12 @@ namespace RENRERA
             gamer.SendData(packetWriter, SendDataOptions.InOrder);
         }
 
-        public void WriteLevelData( short PacketType, LocalNetworkGamer gamer, short levelNo, List<bool> bottleHit)
+        public void WriteLevelData( short packetType, LocalNetworkGamer gamer, short levelNo, List<bool> bottleHit)
         {
 
             NetworkData data = gamer.Tag as NetworkData;
 
-            packetWriter.Write(PacketType);
+            packetWriter.Write(packetType);
 
             data.levelNoData = levelNo;
             data.bottleHitData = bottleHit;
@@ -461,7 +461,7 @@ namespace RENRERA
             gamer.SendData(packetWriter, SendDataOptions.ReliableInOrder);
         }
 
-        public void WriteBovineData( short PacketType, LocalNetworkGamer gamer,
+        public void WriteBovineData( short packetType, LocalNetworkGamer gamer,
             List<Vector3> bovinePositions, List<float> bovineOrientations)
         {
 
@@ -470,7 +470,7 @@ namespace RENRERA
             data.bovinePositionsData = bovinePositions;
             data.bovineOrientationsData = bovineOrientations;
 
-            packetWriter.Write(PacketType);
+            packetWriter.Write(packetType);
             for (int i = 0; i < 32; i++)
             {
                 if (bovinePositions.Count > i)
@@ -498,11 +498,11 @@ namespace RENRERA
             gamer.SendData(packetWriter, SendDataOptions.InOrder);
         }
 
-        public void WriteHostData(short PacketType, LocalNetworkGamer gamer, short hostLevelNo, short hostTimeRemaining)
+        public void WriteHostData(short packetType, LocalNetworkGamer gamer, short hostLevelNo, short hostTimeRemaining)
         {
             NetworkData data = gamer.Tag as NetworkData;
 
-            packetWriter.Write(PacketType);
+            packetWriter.Write(packetType);
 
             data.hostLevelNoData = hostLevelNo;
             data.hostTimeRemainingData = hostTimeRemaining;

@@ -15,9 +15,9 @@ namespace RENRERA
         public Texture Texture;
         public void Draw(Matrix view, Matrix projection)
         {
-            foreach (ModelMesh meshes in Model.Meshes)
+            foreach (ModelMesh mesh in Model.Meshes)
             {
-                foreach (Effect currentEffect in meshes.Effects)
+                foreach (Effect currentEffect in mesh.Effects)
                 {
                     // setting the values for the shader parameters 
                     currentEffect.Parameters["View"].SetValue(view);
@@ -26,7 +26,7 @@ namespace RENRERA
                 }
 
                 // draw current model mesh 
-                meshes.Draw();
+                mesh.Draw();
             }
         }
     }

@@ -78,10 +78,10 @@ namespace RENRERA
                 spriteBatch.Draw(padInUse, padPos, null, new Color(255, 255, 255, 200), MathHelper.ToRadians(180), padCenter, 0.5f, SpriteEffects.None, 0);
             }
 
-            Vector2 pplayerPos = boxPosition + new Vector2(box.Width * 0.32f, box.Height * 0.45f);
+            Vector2 gamerPicPos = boxPosition + new Vector2(box.Width * 0.32f, box.Height * 0.45f);
             if (gamerPicture != null)
             {
-                spriteBatch.Draw(gamerPicture, pplayerPos, null, Color.White, 0, Vector2.Zero, 0.5f, SpriteEffects.None, 0);
+                spriteBatch.Draw(gamerPicture, gamerPicPos, null, Color.White, 0, Vector2.Zero, 0.5f, SpriteEffects.None, 0);
             }
 
             if (trialMode)
@@ -177,10 +177,10 @@ namespace RENRERA
                 spriteBatch.DrawString(fontRegular, gamerName, namePos, col);
             }
 
-            Vector2 pplayerPos = boxPosition + new Vector2(box.Width * 0.32f, box.Height * 0.45f);
+            Vector2 gamerPicPos = boxPosition + new Vector2(box.Width * 0.32f, box.Height * 0.45f);
             if (gamerPicture != null)
             {
-                spriteBatch.Draw(gamerPicture, pplayerPos, null, Color.White, 0, Vector2.Zero, 0.5f, SpriteEffects.None, 0);
+                spriteBatch.Draw(gamerPicture, gamerPicPos, null, Color.White, 0, Vector2.Zero, 0.5f, SpriteEffects.None, 0);
             }
 
             if (region != null)
