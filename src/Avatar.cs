@@ -78,10 +78,10 @@ namespace RENRERA
 
 
             // pre allocate matrix array
-            bonesWorldSpace = new List<Matrix>(71);
+            bonesWorldSpace = new List<Matrix>(AvatarRenderer.BoneCount);
             // The bone conversions assign by index up to AvatarRenderer.BoneCount, and a List
             // indexer cannot add entries, so the slots must exist first.
-            for (int i = 0; i < 71; i++)
+            for (int i = 0; i < AvatarRenderer.BoneCount; i++)
                 bonesWorldSpace.Add(Matrix.Identity);
 
             liveLost = false;
@@ -215,7 +215,7 @@ namespace RENRERA
                             animationDrawSelect = 2f;
                             // Run speed follows movementChange with a floor of 0.5, times 1.5: a
                             // 16.67 ms frame at 1 advances 25 ms, at 0.2 the floor gives 12.5 ms.
-                            var elapsedTime = gameTime.ElapsedGameTime.TotalMilliseconds * MathHelper.Max((float)movementChange, 0.5f) * 1.5f;
+                            var elapsedTime = gameTime.ElapsedGameTime.TotalMilliseconds * MathHelper.Max(movementChange, 0.5f) * 1.5f;
                             customAnimationRun.Update(TimeSpan.FromMilliseconds(elapsedTime), true);
                         }
                     }

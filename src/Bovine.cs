@@ -180,8 +180,8 @@ namespace RENRERA
             {
                 for (int y = 0; y < levelMapHeight; y++)
                 {
-                    if ((int)levelMapData[x + y * levelMapWidth].R > 10 &&
-                                    (int)levelMapData[x + y * levelMapWidth].G == 0)
+                    if (levelMapData[x + y * levelMapWidth].R > 10 &&
+                                    levelMapData[x + y * levelMapWidth].G == 0)
                     {
                         bovinePositions.Add(new Vector3(distanceBetweenVertices * x, -250,
                         levelMapHeight * -distanceBetweenVertices - 150 + distanceBetweenVertices * y));

@@ -84,10 +84,9 @@ namespace RENRERA
             // viewport, the top-left corner falls at (440, 114).
             Vector2 textCenter = new Vector2(graphics.GraphicsDevice.Viewport.Width * .5f, graphics.GraphicsDevice.Viewport.Height * .2f) - messageSize / 2;
             spriteBatch.DrawString(fontVeryLarge, message, textCenter, Color.DarkRed);
-            // The compound assignments move textCenter by two pixels and pass the moved values on.
             // The orange copy lands two pixels right of and below the dark red one and, being
             // drawn later, covers it, so only a dark edge shows as a shadow.
-            textCenter = new Vector2(textCenter.X += 2, textCenter.Y += 2);
+            textCenter = new Vector2(textCenter.X + 2, textCenter.Y + 2);
             spriteBatch.DrawString(fontVeryLarge, message, textCenter, Color.Orange);
 
             // Draw the features unlocked
@@ -96,7 +95,7 @@ namespace RENRERA
             Vector2 textCenter2 = new Vector2(graphics.GraphicsDevice.Viewport.Width * .5f, graphics.GraphicsDevice.Viewport.Height * .33f) - messageSize2 / 2;
             spriteBatch.DrawString(fontRegular, message2, textCenter2, Color.DarkRed);
             // The smaller lines use a one-pixel shadow offset instead of two.
-            textCenter2 = new Vector2(textCenter2.X += 1, textCenter2.Y += 1);
+            textCenter2 = new Vector2(textCenter2.X + 1, textCenter2.Y + 1);
             spriteBatch.DrawString(fontRegular, message2, textCenter2, Color.Orange);
 
             // Draw the features unlocked
@@ -104,7 +103,7 @@ namespace RENRERA
             Vector2 messageSize3 = fontRegular.MeasureString(message3);
             Vector2 textCenter3 = new Vector2(graphics.GraphicsDevice.Viewport.Width * .5f, graphics.GraphicsDevice.Viewport.Height * .36f) - messageSize3 / 2;
             spriteBatch.DrawString(fontRegular, message3, textCenter3, Color.DarkRed);
-            textCenter3 = new Vector2(textCenter3.X += 1, textCenter3.Y += 1);
+            textCenter3 = new Vector2(textCenter3.X + 1, textCenter3.Y + 1);
             spriteBatch.DrawString(fontRegular, message3, textCenter3, Color.Orange);
 
             //Text
@@ -112,7 +111,7 @@ namespace RENRERA
             Vector2 messageSize4 = fontRegular.MeasureString(message4);
             Vector2 textCenter4 = new Vector2(graphics.GraphicsDevice.Viewport.Width * .5f, graphics.GraphicsDevice.Viewport.Height * .445f) - messageSize4 / 2;
             spriteBatch.DrawString(fontRegular, message4, textCenter4, Color.DarkRed);
-            textCenter4 = new Vector2(textCenter4.X += 1, textCenter4.Y += 1);
+            textCenter4 = new Vector2(textCenter4.X + 1, textCenter4.Y + 1);
             spriteBatch.DrawString(fontRegular, message4, textCenter4, Color.Orange);
 
             //Text
@@ -120,7 +119,7 @@ namespace RENRERA
             Vector2 messageSize5 = fontRegular.MeasureString(message5);
             Vector2 textCenter5 = new Vector2(graphics.GraphicsDevice.Viewport.Width * .5f, graphics.GraphicsDevice.Viewport.Height * .475f) - messageSize5 / 2;
             spriteBatch.DrawString(fontRegular, message5, textCenter5, Color.DarkRed);
-            textCenter5 = new Vector2(textCenter5.X += 1, textCenter5.Y += 1);
+            textCenter5 = new Vector2(textCenter5.X + 1, textCenter5.Y + 1);
             spriteBatch.DrawString(fontRegular, message5, textCenter5, Color.Orange);
             #endregion
 
@@ -209,7 +208,7 @@ namespace RENRERA
             Vector2 messageSize = fontVeryLarge.MeasureString(message);
             Vector2 textCenter = new Vector2(graphics.GraphicsDevice.Viewport.Width * .5f, graphics.GraphicsDevice.Viewport.Height * .28f) - messageSize / 2;
             spriteBatch.DrawString(fontVeryLarge, message, textCenter, Color.DarkRed);
-            textCenter = new Vector2(textCenter.X += 2, textCenter.Y += 2);
+            textCenter = new Vector2(textCenter.X + 2, textCenter.Y + 2);
             spriteBatch.DrawString(fontVeryLarge, message, textCenter, Color.Orange);
 
             // Yes and No boxes sit 92 pixels apart, starting at 45 percent of the height. Trial
@@ -251,8 +250,6 @@ namespace RENRERA
             graphics.GraphicsDevice.Clear(Color.Black);
             lensFlare.Enabled = false;
 
-            GamePadState gp1State = player.gamePadState;
-
             // Text is drawn only while the player's pad reports disconnected. With the pad
             // connected, this call leaves a plain black screen.
             if (player.gamePadState.IsConnected == false)
@@ -286,7 +283,7 @@ namespace RENRERA
         {
             // fadeInDelay counts down by the elapsed game time in seconds on each call. Until it
             // reaches zero, the lens flare fade stays disabled and fadeIn is not reduced.
-            lensFlare.fadeInEnabled = (false);
+            lensFlare.fadeInEnabled = false;
             if (fadeInDelay > 0)
             {
                 fadeInDelay -= (float)gameTime.ElapsedGameTime.TotalSeconds;
@@ -297,7 +294,7 @@ namespace RENRERA
                 // Clamping to exactly zero matters because the fadeIn step below tests fadeInDelay
                 // == 0. A delay left slightly negative would never start the fade.
                 fadeInDelay = 0;
-                lensFlare.fadeInEnabled = (true);
+                lensFlare.fadeInEnabled = true;
             }
 
             // Once the delay is over, fadeIn drops by 10 per call rather than per second, so the
@@ -548,19 +545,19 @@ namespace RENRERA
                 // The invited gamer's tag is matched against the four stored names to pick a
                 // controller number. With no match, controllerNo keeps its old value; if two names
                 // match, the later check wins.
-                if ((e.Gamer).Gamertag == player.name1)
+                if (e.Gamer.Gamertag == player.name1)
                 {
                     player.controllerNo = 1;
                 }
-                if ((e.Gamer).Gamertag == player.name2)
+                if (e.Gamer.Gamertag == player.name2)
                 {
                     player.controllerNo = 2;
                 }
-                if ((e.Gamer).Gamertag == player.name3)
+                if (e.Gamer.Gamertag == player.name3)
                 {
                     player.controllerNo = 3;
                 }
-                if ((e.Gamer).Gamertag == player.name4)
+                if (e.Gamer.Gamertag == player.name4)
                 {
                     player.controllerNo = 4;
                 }
@@ -576,13 +573,13 @@ namespace RENRERA
                 // maxLocalGamers limits the local gamers in the joined session. Session events are
                 // hooked only after this call returns, because they attach to the new session
                 // object.
-                networking.networkSession = Microsoft.Xna.Framework.Net.NetworkSession.JoinInvited(networking.maxLocalGamers);
+                networking.networkSession = NetworkSession.JoinInvited(networking.maxLocalGamers);
 
                 // Hook up the session's events.
                 networking.HookSessionEvents();
 
                 // Automatically switch to the players screen.
-                gameMode = Game1.GameMode.Live;
+                gameMode = GameMode.Live;
                 // The state changes to the players screen at level 0, and UpdateReset then runs
                 // with the new mode and state already set.
                 gameState = GameState.PlayersScreen;

@@ -19,7 +19,7 @@ namespace RENRERA
     /// </summary>
     public partial class Game1 : Microsoft.Xna.Framework.Game
     {
-        // "DRAW GAME ACTIVE" [SET CAMERA, VIEWMATRIX, AVATARS, AVATAR SEEK]
+        // DRAW GAME ACTIVE
         public void DrawGameActive(GameTime gameTime)
         {
             // CLEAR BACKBUFFER 
@@ -69,21 +69,20 @@ namespace RENRERA
             bovines.Draw(viewMatrix, projectionMatrix);
             
 
-            // DRAW LEVEL <∙>SEEK BULBS --------------------------------------
+            // DRAW LEVEL BOTTLES AND GATE
             level.Draw(viewMatrix, projectionMatrix);
 
             // BEGIN SPRITE BATCH DRAW
             spriteBatch.Begin();
 
-            /// GENERIC STATUS BOX VARIABLES --------------
+            // STATUS BOX VARIABLES
             Vector2 sbLocation1;
             Vector2 sbLocation2;
             Vector2 sbLocation3;
             Vector2 sbLocation4;
             bool sbTalking;
-            /// -------------------------------- STATUS BOXES
 
-            // [SCORECENTER] PLAYER 1-4 INFO (SOLO AND LOCAL MULTI)
+            // PLAYER 1-4 INFO (SOLO AND LOCAL MULTI)
             if (gameMode == GameMode.Solo || gameMode == GameMode.LocalMulti)
             {
                 if (player.playing1 == true)
@@ -175,9 +174,7 @@ namespace RENRERA
             }
 
 
-            /// STATUS BOX VARIABLES END --------------------
-            
-            // [LEVELCLEAR/LEVELFAIL OVERLAY] 
+            // LEVEL CLEAR / LEVEL FAIL OVERLAY
             level.DrawOverlays(graphics, spriteBatch, totalTime, fontVeryLarge, fontRegular, fontSmall);
 
 
@@ -245,7 +242,7 @@ namespace RENRERA
                 new Vector2(195, 0);
             spriteBatch.Draw(cursorRight, cursorPosition2, null, Color.White, 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0);
 
-            /// DRAW SCREEN FADE IN
+            // DRAW SCREEN FADE IN
             DrawScreenFadeIn(gameTime);
 
             spriteBatch.End();
@@ -372,25 +369,25 @@ namespace RENRERA
                 if (menuSelection == 1f)
                 {
                     if (soloHighScores.playersNames[i] != null)
-                        playerNameText = soloHighScores.playersNames[i].ToString();
+                        playerNameText = soloHighScores.playersNames[i];
                     playerScoreText = soloHighScores.playersScores[i].ToString();
                 }
                 if (menuSelection == 2f)
                 {
                     if (multiHighScores.playersNames[i] != null)
-                        playerNameText = multiHighScores.playersNames[i].ToString();
+                        playerNameText = multiHighScores.playersNames[i];
                     playerScoreText = multiHighScores.playersScores[i].ToString();
                 }
                 if (menuSelection == 3f)
                 {
                     if (liveHighScores.playersNames[i] != null)
-                        playerNameText = liveHighScores.playersNames[i].ToString();
+                        playerNameText = liveHighScores.playersNames[i];
                     playerScoreText = liveHighScores.playersScores[i].ToString();
                 }
                 if (menuSelection == 4f)
                 {
                     if (linkHighScores.playersNames[i] != null)
-                        playerNameText = linkHighScores.playersNames[i].ToString();
+                        playerNameText = linkHighScores.playersNames[i];
                     playerScoreText = linkHighScores.playersScores[i].ToString();
                 }
  

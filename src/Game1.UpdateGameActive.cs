@@ -152,8 +152,7 @@ namespace RENRERA
                         foreach (NetworkGamer gamer in networking.networkSession.AllGamers)
                         {
                             NetworkData gamerData = gamer.Tag as NetworkData;
-                            Vector3 avatarPositionData = gamerData.avatarPositionData;
-                            if ((gamer.IsLocal))
+                            if (gamer.IsLocal)
                             {
                                 networkPlayer1Talking = gamer.IsTalking;
                             }

@@ -147,7 +147,7 @@ namespace RENRERA
             graphics.ApplyChanges();
 
             Viewport viewport = graphics.GraphicsDevice.Viewport;
-            float aspectRatio = (float)viewport.Width / (float)graphics.GraphicsDevice.Viewport.Height;
+            float aspectRatio = (float)viewport.Width / viewport.Height;
             projectionMatrix = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(45.0f), aspectRatio, 1.0f, 10000.0f);
 
             audioEngine = new AudioEngine("Content/xact.xgs");
@@ -331,8 +331,7 @@ namespace RENRERA
 
             player.Update();
 
-            GamePadState gamePadState = player.gamePadState;
-            if (gamePadState.IsConnected && !Guide.IsVisible)
+            if (player.gamePadState.IsConnected && !Guide.IsVisible)
             {
                 gamePaused = false;
             }

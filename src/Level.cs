@@ -79,7 +79,7 @@ namespace RENRERA
 
             levelCompleted = new List<bool>();
             
-            for (int level = 0; level < 12;  level += 1)
+            for (int level = 0; level < lastLevelNumber;  level += 1)
             {
                 levelCompleted.Add(false);
             }

@@ -40,7 +40,7 @@ namespace RENRERA
             // The icon sits at the panel's top-left corner plus 15% of its width and 37% of its
             // height, so a 400x200 box at (640,360) has its top-left at (440,260) and the icon at
             // (500,334). Halving uses integer division, so odd sizes round down.
-            Vector2 buttonPosition = boxPosition - new Vector2((float)(box.Width / 2), (float)(box.Height / 2))
+            Vector2 buttonPosition = boxPosition - new Vector2(box.Width / 2, box.Height / 2)
                                      + new Vector2(box.Width * 0.15f, box.Height * 0.37f); //put the button inside the box
 
             // Only A, B, X, Y and S draw an icon; any other string, a blank included, draws none.
@@ -66,7 +66,7 @@ namespace RENRERA
             if (button==" ") 
                 topMessagePosition = boxPosition - new Vector2(0, box.Height * 0.1f) - textSize / 2; //middle of box
             else
-                topMessagePosition = boxPosition - new Vector2((float)(box.Width / 2), (float)(box.Height / 2))
+                topMessagePosition = boxPosition - new Vector2(box.Width / 2, box.Height / 2)
                                      + new Vector2(box.Width * 0.34f, box.Height * 0.3f ); //text is far right, at button height
 
             //colour
@@ -84,7 +84,7 @@ namespace RENRERA
             if (button == " ")
                 bottomMessagePosition = boxPosition + new Vector2(0, box.Height * 0.1f) - textSize / 2; //middle of box
             else
-                bottomMessagePosition = boxPosition - new Vector2((float)(box.Width / 2), (float)(box.Height / 2))
+                bottomMessagePosition = boxPosition - new Vector2(box.Width / 2, box.Height / 2)
                                         + new Vector2(box.Width * 0.35f, box.Height * 0.5f); //text is far right, at button height
 
             spriteBatch.DrawString(font, bottomMessage, bottomMessagePosition, Color.DarkRed);

@@ -223,7 +223,7 @@ namespace RENRERA
                     availableSessionsNoPlayers = new List<string>();
                     for (int i = 0; i < availableSessions.Count; i++)
                     {
-                        availableSessionsName.Add((availableSessions[i].HostGamertag).ToString());
+                        availableSessionsName.Add(availableSessions[i].HostGamertag);
                         availableSessionsNoPlayers.Add(availableSessions[i].CurrentGamerCount.ToString());
                     }
                     showAvailableSessions = true;
@@ -547,7 +547,7 @@ namespace RENRERA
 
                                     senderData.gamerPicture = profile.GamerPicture;
 
-                                    senderData.gamerRegion = profile.Region.ThreeLetterWindowsRegionName.ToString();
+                                    senderData.gamerRegion = profile.Region.ThreeLetterWindowsRegionName;
                                 }
                                 catch { }
                             }

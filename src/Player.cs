@@ -283,7 +283,7 @@ namespace RENRERA {
                         gamerProfile1.Dispose();
                     gamerProfile1 = gamer1.GetProfile();
                     gamerPicture1 = gamerProfile1.GamerPicture;
-                    gamerRegion1 = gamerProfile1.Region.ThreeLetterWindowsRegionName.ToString();
+                    gamerRegion1 = gamerProfile1.Region.ThreeLetterWindowsRegionName;
                 }
 
                 if(gamer1.IsSignedInToLive)
@@ -361,7 +361,7 @@ namespace RENRERA {
                         gamerProfile2.Dispose();
                     gamerProfile2 = gamer2.GetProfile();
                     gamerPicture2 = gamerProfile2.GamerPicture;
-                    gamerRegion2 = gamerProfile2.Region.ThreeLetterWindowsRegionName.ToString();
+                    gamerRegion2 = gamerProfile2.Region.ThreeLetterWindowsRegionName;
                 }
 
                 if(gamer2.IsSignedInToLive)
@@ -439,7 +439,7 @@ namespace RENRERA {
                         gamerProfile3.Dispose();
                     gamerProfile3 = gamer3.GetProfile();
                     gamerPicture3 = gamerProfile3.GamerPicture;
-                    gamerRegion3 = gamerProfile3.Region.ThreeLetterWindowsRegionName.ToString();
+                    gamerRegion3 = gamerProfile3.Region.ThreeLetterWindowsRegionName;
                 }
 
                 if(gamer3.IsSignedInToLive)
@@ -517,7 +517,7 @@ namespace RENRERA {
                         gamerProfile4.Dispose();
                     gamerProfile4 = gamer4.GetProfile();
                     gamerPicture4 = gamerProfile4.GamerPicture;
-                    gamerRegion4 = gamerProfile4.Region.ThreeLetterWindowsRegionName.ToString();
+                    gamerRegion4 = gamerProfile4.Region.ThreeLetterWindowsRegionName;
                 }
 
                 if(gamer4.IsSignedInToLive)
