@@ -165,8 +165,8 @@ namespace RENRERA
 
             else
             {
-                camPosY = ((camDistanceReq) * 1600) + 40;
-                camPosZ = ((camDistanceReq) * -150) + 150;
+                camPosY = (camDistanceReq * 1600) + 40;
+                camPosZ = (camDistanceReq * -150) + 150;
             }
 
 
@@ -174,13 +174,13 @@ namespace RENRERA
             {
                 if (!completed)
                 {
-                    Position = new Vector3(MathHelper.Lerp(Position.X, ((camPos)), 0.015f),
-                                           MathHelper.Lerp(Position.Y, (camPosY), 0.015f),
-                                           MathHelper.Lerp(Position.Z, (camPosZ), 0.015f));
+                    Position = new Vector3(MathHelper.Lerp(Position.X, camPos, 0.015f),
+                                           MathHelper.Lerp(Position.Y, camPosY, 0.015f),
+                                           MathHelper.Lerp(Position.Z, camPosZ, 0.015f));
 
-                    Target = new Vector3(MathHelper.Lerp(Target.X, ((camPos)), 0.015f),
-                                         MathHelper.Lerp(Target.Y, (camTargetY), 0.015f),
-                                         MathHelper.Lerp(Target.Z, (camTargetZ), 0.015f));
+                    Target = new Vector3(MathHelper.Lerp(Target.X, camPos, 0.015f),
+                                         MathHelper.Lerp(Target.Y, camTargetY, 0.015f),
+                                         MathHelper.Lerp(Target.Z, camTargetZ, 0.015f));
                 }
 
                 else

@@ -41,13 +41,13 @@ namespace RENRERA
 
             if (gamerName != null)
             {
-                Vector2 c = fontRegular.MeasureString(gamerName);
-                Color col = Color.Orange;
+                Vector2 nameSize = fontRegular.MeasureString(gamerName);
+                Color nameColor = Color.Orange;
 
-                Vector2 namePos = boxPosition + new Vector2(box.Width * 0.50f, box.Height * 0.25f) - c / 2;
+                Vector2 namePos = boxPosition + new Vector2(box.Width * 0.50f, box.Height * 0.25f) - nameSize / 2;
                 spriteBatch.DrawString(fontRegular, gamerName, namePos, Color.DarkRed);
                 namePos = new Vector2(namePos.X + 1, namePos.Y + 1);
-                spriteBatch.DrawString(fontRegular, gamerName, namePos, col);
+                spriteBatch.DrawString(fontRegular, gamerName, namePos, nameColor);
             }
 
             Vector2 padPos = boxPosition + new Vector2(box.Width * 0.22f, box.Height * 0.63f);
@@ -105,46 +105,46 @@ namespace RENRERA
                 scorePos = new Vector2(scorePos.X + 1, scorePos.Y + 1);
                 spriteBatch.DrawString(fontSmall, text, scorePos, Color.Orange);
 
-                Vector2 lp = boxPosition + new Vector2(box.Width * 0.54f,box.Height * 0.63f);
+                Vector2 heartPos = boxPosition + new Vector2(box.Width * 0.54f,box.Height * 0.63f);
 
                 for (int i = 0; i < gamerLives; i++)
                 {
-                    spriteBatch.Draw(heart, lp, null, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, 0);
-                    lp += new Vector2(22, 0);
+                    spriteBatch.Draw(heart, heartPos, null, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, 0);
+                    heartPos += new Vector2(22, 0);
                 }
             }
 
             if (!showScore)
             {
-                Vector2 bp = boxPosition + new Vector2(box.Width * 0.52f, box.Height * 0.48f);
-                Vector2 bs = bp - new Vector2(4, 4);
+                Vector2 buttonPos = boxPosition + new Vector2(box.Width * 0.52f, box.Height * 0.48f);
+                Vector2 shadowPos = buttonPos - new Vector2(4, 4);
 
-                spriteBatch.Draw(buttonShadow, bs, null, new Color(255,255,255,50), 0, Vector2.Zero, 1, SpriteEffects.None, 0);
-                spriteBatch.Draw(buttonX, bp, null, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, 0);
+                spriteBatch.Draw(buttonShadow, shadowPos, null, new Color(255,255,255,50), 0, Vector2.Zero, 1, SpriteEffects.None, 0);
+                spriteBatch.Draw(buttonX, buttonPos, null, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, 0);
 
                 string buttonXText = "X";
-                Vector2 xc = fontSmall.MeasureString(buttonXText);
-                Vector2 xp = bp + new Vector2(buttonX.Width * 0.5f, buttonX.Height * 0.5f) - xc / 2;
+                Vector2 buttonXTextSize = fontSmall.MeasureString(buttonXText);
+                Vector2 buttonXTextPos = buttonPos + new Vector2(buttonX.Width * 0.5f, buttonX.Height * 0.5f) - buttonXTextSize / 2;
 
-                spriteBatch.DrawString(fontSmall, buttonXText, xp, Color.White);
+                spriteBatch.DrawString(fontSmall, buttonXText, buttonXTextPos, Color.White);
 
-                string ut = "Unlock";
-                Vector2 uc = fontSmall.MeasureString(ut);
-                Vector2 up = boxPosition + new Vector2(box.Width * 0.8f, box.Height * 0.54f) - uc/2;
-                Color uc1 = Color.DarkRed;
-                Color uc2 = Color.Orange;
+                string unlockText = "Unlock";
+                Vector2 unlockTextSize = fontSmall.MeasureString(unlockText);
+                Vector2 unlockTextPos = boxPosition + new Vector2(box.Width * 0.8f, box.Height * 0.54f) - unlockTextSize/2;
+                Color shadowColor = Color.DarkRed;
+                Color textColor = Color.Orange;
 
-                spriteBatch.DrawString(fontSmall, ut, up, uc1);
-                up = new Vector2(up.X + 1, up.Y + 1);
-                spriteBatch.DrawString(fontSmall, ut, up, uc2);
+                spriteBatch.DrawString(fontSmall, unlockText, unlockTextPos, shadowColor);
+                unlockTextPos = new Vector2(unlockTextPos.X + 1, unlockTextPos.Y + 1);
+                spriteBatch.DrawString(fontSmall, unlockText, unlockTextPos, textColor);
 
-                string g = "Game";
-                Vector2 gc = fontSmall.MeasureString(g);
-                Vector2 gp = boxPosition + new Vector2(box.Width * 0.78f, box.Height * 0.73f) - gc / 2;
+                string gameText = "Game";
+                Vector2 gameTextSize = fontSmall.MeasureString(gameText);
+                Vector2 gameTextPos = boxPosition + new Vector2(box.Width * 0.78f, box.Height * 0.73f) - gameTextSize / 2;
 
-                spriteBatch.DrawString(fontSmall, g, gp, uc1);
-                gp = new Vector2(gp.X + 1, gp.Y + 1);
-                spriteBatch.DrawString(fontSmall, g, gp, uc2);
+                spriteBatch.DrawString(fontSmall, gameText, gameTextPos, shadowColor);
+                gameTextPos = new Vector2(gameTextPos.X + 1, gameTextPos.Y + 1);
+                spriteBatch.DrawString(fontSmall, gameText, gameTextPos, textColor);
             }
         }
 
@@ -166,15 +166,15 @@ namespace RENRERA
 
             if (gamerName != null)
             {
-                Vector2 c = fontRegular.MeasureString(gamerName);
-                Color col = Color.Orange;
+                Vector2 nameSize = fontRegular.MeasureString(gamerName);
+                Color nameColor = Color.Orange;
 
-                if (talking) { col = Color.White; }
+                if (talking) { nameColor = Color.White; }
 
-                Vector2 namePos = boxPosition + new Vector2(box.Width * 0.50f, box.Height * 0.25f) - c / 2;
+                Vector2 namePos = boxPosition + new Vector2(box.Width * 0.50f, box.Height * 0.25f) - nameSize / 2;
                 spriteBatch.DrawString(fontRegular, gamerName, namePos, Color.DarkRed);
                 namePos = new Vector2(namePos.X + 1, namePos.Y + 1);
-                spriteBatch.DrawString(fontRegular, gamerName, namePos, col);
+                spriteBatch.DrawString(fontRegular, gamerName, namePos, nameColor);
             }
 
             Vector2 gamerPicPos = boxPosition + new Vector2(box.Width * 0.32f, box.Height * 0.45f);
@@ -185,8 +185,8 @@ namespace RENRERA
 
             if (region != null)
             {
-                Vector2 c = fontSmall.MeasureString(region);
-                Vector2 regionPos= boxPosition + new Vector2(box.Width * 0.22f, box.Height * 0.63f) - c / 2;
+                Vector2 regionSize = fontSmall.MeasureString(region);
+                Vector2 regionPos= boxPosition + new Vector2(box.Width * 0.22f, box.Height * 0.63f) - regionSize / 2;
                 spriteBatch.DrawString(fontSmall, region, regionPos, Color.DarkRed);
                 regionPos= new Vector2(regionPos.X + 1, regionPos.Y + 1);
                 spriteBatch.DrawString(fontSmall, region, regionPos, Color.Orange);
@@ -198,12 +198,12 @@ namespace RENRERA
             scorePos = new Vector2(scorePos.X + 1, scorePos.Y + 1);
             spriteBatch.DrawString(fontSmall, text, scorePos, Color.Orange);
 
-            Vector2 lp = boxPosition + new Vector2(box.Width * 0.54f, box.Height * 0.63f);
+            Vector2 heartPos = boxPosition + new Vector2(box.Width * 0.54f, box.Height * 0.63f);
 
             for (int i = 0; i < gamerLives; i++)
             {
-                spriteBatch.Draw(heart, lp, null, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, 0);
-                lp += new Vector2(22, 0);
+                spriteBatch.Draw(heart, heartPos, null, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, 0);
+                heartPos += new Vector2(22, 0);
             }
         }
 
@@ -222,9 +222,9 @@ namespace RENRERA
 
             if (gamerName != null)
             {
-                Vector2 c = fontRegular.MeasureString(gamerName);
+                Vector2 nameSize = fontRegular.MeasureString(gamerName);
 
-                Vector2 namePos = boxPosition + new Vector2(box.Width * 0.50f, box.Height * 0.25f) - c / 2;
+                Vector2 namePos = boxPosition + new Vector2(box.Width * 0.50f, box.Height * 0.25f) - nameSize / 2;
                 spriteBatch.DrawString(fontRegular, gamerName, namePos, Color.DarkRed);
                 namePos = new Vector2(namePos.X + 1, namePos.Y + 1);
                 spriteBatch.DrawString(fontRegular, gamerName, namePos, Color.Orange);
@@ -266,23 +266,23 @@ namespace RENRERA
 
             if (playing)
             {
-                string pt = "Playing";
-                Vector2 pc = fontSmall.MeasureString(pt);
-                Vector2 pp = boxPosition + new Vector2(box.Width * 0.7f, box.Height * 0.6f) - pc/2;
+                string statusText = "Playing";
+                Vector2 statusTextSize = fontSmall.MeasureString(statusText);
+                Vector2 statusTextPos = boxPosition + new Vector2(box.Width * 0.7f, box.Height * 0.6f) - statusTextSize/2;
 
-                spriteBatch.DrawString(fontSmall, pt, pp, Color.Black);
-                pp = new Vector2(pp.X + 1, pp.Y + 1);
-                spriteBatch.DrawString(fontSmall, pt, pp, Color.GreenYellow);
+                spriteBatch.DrawString(fontSmall, statusText, statusTextPos, Color.Black);
+                statusTextPos = new Vector2(statusTextPos.X + 1, statusTextPos.Y + 1);
+                spriteBatch.DrawString(fontSmall, statusText, statusTextPos, Color.GreenYellow);
             }
             else
             {
-                string pt = "Not Playing";
-                Vector2 pc = fontSmall.MeasureString(pt);
-                Vector2 pp = boxPosition + new Vector2(box.Width * 0.7f, box.Height * 0.6f) - pc/2;
+                string statusText = "Not Playing";
+                Vector2 statusTextSize = fontSmall.MeasureString(statusText);
+                Vector2 statusTextPos = boxPosition + new Vector2(box.Width * 0.7f, box.Height * 0.6f) - statusTextSize/2;
 
-                spriteBatch.DrawString(fontSmall, pt, pp, Color.Black);
-                pp = new Vector2(pp.X + 1, pp.Y + 1);
-                spriteBatch.DrawString(fontSmall, pt, pp, Color.DarkRed);
+                spriteBatch.DrawString(fontSmall, statusText, statusTextPos, Color.Black);
+                statusTextPos = new Vector2(statusTextPos.X + 1, statusTextPos.Y + 1);
+                spriteBatch.DrawString(fontSmall, statusText, statusTextPos, Color.DarkRed);
             }
         }
 
@@ -299,9 +299,9 @@ namespace RENRERA
 
             if (gamerName != null)
             {
-                Vector2 c = fontRegular.MeasureString(gamerName);
+                Vector2 nameSize = fontRegular.MeasureString(gamerName);
 
-                Vector2 namePos = boxPosition + new Vector2(box.Width * 0.50f, box.Height * 0.25f) - c / 2;
+                Vector2 namePos = boxPosition + new Vector2(box.Width * 0.50f, box.Height * 0.25f) - nameSize / 2;
                 spriteBatch.DrawString(fontRegular, gamerName, namePos, Color.DarkRed);
                 namePos = new Vector2(namePos.X + 1, namePos.Y + 1);
                 spriteBatch.DrawString(fontRegular, gamerName, namePos, Color.Orange);
@@ -315,20 +315,20 @@ namespace RENRERA
 
             if (region != null)
             {
-                Vector2 c = fontSmall.MeasureString(region);
-                Vector2 regionPos= boxPosition + new Vector2(box.Width * 0.22f, box.Height * 0.63f) - c / 2;
+                Vector2 regionSize = fontSmall.MeasureString(region);
+                Vector2 regionPos= boxPosition + new Vector2(box.Width * 0.22f, box.Height * 0.63f) - regionSize / 2;
                 spriteBatch.DrawString(fontSmall, region, regionPos, Color.DarkRed);
                 regionPos= new Vector2(regionPos.X + 1, regionPos.Y + 1);
                 spriteBatch.DrawString(fontSmall, region, regionPos, Color.Orange);
             }
 
-                string pt = "Ready";
-                Vector2 pc = fontSmall.MeasureString(pt);
-                Vector2 pp = boxPosition + new Vector2(box.Width * 0.7f, box.Height * 0.6f) - pc/2;
+                string statusText = "Ready";
+                Vector2 statusTextSize = fontSmall.MeasureString(statusText);
+                Vector2 statusTextPos = boxPosition + new Vector2(box.Width * 0.7f, box.Height * 0.6f) - statusTextSize/2;
 
-                spriteBatch.DrawString(fontSmall, pt, pp, Color.Black);
-                pp = new Vector2(pp.X + 1, pp.Y + 1);
-                spriteBatch.DrawString(fontSmall, pt, pp, Color.GreenYellow);
+                spriteBatch.DrawString(fontSmall, statusText, statusTextPos, Color.Black);
+                statusTextPos = new Vector2(statusTextPos.X + 1, statusTextPos.Y + 1);
+                spriteBatch.DrawString(fontSmall, statusText, statusTextPos, Color.GreenYellow);
         }
     }
 }
