@@ -113,7 +113,7 @@ namespace RENRERA
                 }
             }
         }
-        //update left network game
+        //update leave network game
         protected void UpdateLeaveNetworkGame(GameTime gameTime)
         {
             if (player.gamePadState.DPad.Down == ButtonState.Pressed && player.lastGamePadState.DPad.Down == ButtonState.Released
@@ -458,7 +458,7 @@ namespace RENRERA
 
         }
 
-        //Draw screenmangement
+        //Draw screen management
         protected override void Draw(GameTime gameTime)
         {
             if (gamePaused == false)

@@ -426,7 +426,7 @@ namespace RENRERA
                 lensFlare.View = viewMatrix;
                 lensFlare.Projection = projectionMatrix;
 
-                level.lastlevelCompleted = level.levelCompleted;
+                level.lastLevelCompleted = level.levelCompleted;
 
                 if (totalTime > 1.5f)
                 {

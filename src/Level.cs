@@ -18,7 +18,7 @@ namespace RENRERA
         public int lastLevelNumber;
 
         public List<bool> levelCompleted;
-        public List<bool> lastlevelCompleted;
+        public List<bool> lastLevelCompleted;
 
         public Texture2D levelMap;
         public Texture2D level1Map;
