@@ -392,7 +392,7 @@ namespace RENRERA
                             }
                             if (!gamer.IsLocal && data.hostLevelNoData > 0 && totalTime > level.finishTime + 6.0f)
                             {
-                                level.levelNumber = (int)data.hostLevelNoData;
+                                level.levelNumber = data.hostLevelNoData;
                                 if (level.levelNumber > level.lastLevelNumber) level.levelNumber = 1;
                                 gameState = GameState.LoadLevel;
                                 networking.statusMessage = "Host  Started  Game";
